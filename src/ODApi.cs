@@ -24,6 +24,7 @@ namespace OKShared
         public string AppPubKey { get; set; }
         public string AppSecretKey { get; set; }
         public string AccessToken { get; set; }
+        public string ApiUrl { get; set; } = "https://api.ok.ru/fb.do";
         internal object lockPhotoUpload = new object();
         /// <summary>
         /// Evaluated on every read, so each using block gets a client built with the current proxy
@@ -159,7 +160,7 @@ namespace OKShared
 
         public dynamic RawGetRequestOK(string method, Dictionary<string, string> extraParams = null){
               // Формируем базовый запрос
-			string apiUrl = "https://api.ok.ru/fb.do";
+			string apiUrl = ApiUrl;
 			var parameters = new Dictionary<string, string>
 				{
 					{ "application_key", AppPubKey },
