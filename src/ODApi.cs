@@ -149,7 +149,7 @@ namespace OKShared
 					var url = GetUploadPhotosURL();
 					var data = UploadPhoto(url, path);
 					PhotoCommit(data.photoId, data.token);
-					result.Add((data.photoId, data.token));
+					result.Add((data.token, data.photoId));
 				} catch (Exception e) {
 					MyLog.MyLog.Send(ZPProject, MyLog.LogLevel.Warning, "", $"Не смогли загрузить фото.\r\nex - {e.Message}\r\ninner - {e.InnerException?.Message}", true, false);
 				}

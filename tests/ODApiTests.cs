@@ -87,5 +87,44 @@ namespace OKShared.Tests
             Assert.Throws<OKSharedApiException>(() => Api(secretKey: "wrong").RawGetRequestOK("friends.get"));
             Assert.Throws<ArgumentException>(() => Api().RawGetRequestOK("friends.get", new Dictionary<string, string> { { "method", "users.getInfo" } }));
         }
+
+        [Fact]
+        public void GetSelfAlbumsAndPhotos_ListDataIds()
+        {
+            Assert.Equal(new[] { "900001", "900002" }, Api().GetSelfAlbums());
+            Assert.Equal(new[] { "700001", "700002", "700003" }, Api().GetSelfPhotos());
+        }
+
+        [Fact]
+        public void UploadPhotos_CommitsEachFile_SkipsMissingPath()
+        {
+            var paths = new List<string> { Path.GetTempFileName(), Path.GetTempFileName(), Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".jpg") };
+            File.WriteAllBytes(paths[0], new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            File.WriteAllBytes(paths[1], new byte[] { 0xFF, 0xD8, 0x00, 0xFF, 0xD9 });
+            var api = Api();
+            var uploaded = api.UploadPhotos(paths);
+            Assert.Equal(2, uploaded.Count);
+            foreach (var (token, photoId) in uploaded)
+            {
+                Assert.Contains(photoId, api.GetSelfPhotos());
+                Assert.NotEqual(photoId, token);
+            }
+            paths.ForEach(File.Delete);
+        }
+
+        [Fact]
+        public void DeleteAllPhotos_LeavesNoPhotosAndNoAlbums()
+        {
+            var api = Api();
+            api.DeleteAllPhotos();
+            Assert.Empty(api.GetSelfPhotos());
+            Assert.Empty(api.GetSelfAlbums());
+        }
+
+        [Fact]
+        public void DeleteSelfPhotos_OtherUsersPhotoThrows()
+        {
+            Assert.Throws<OKSharedApiException>(() => Api().DeleteSelfPhotos(new List<string> { "700004" }));
+        }
     }
 }

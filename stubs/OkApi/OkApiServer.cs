@@ -1,5 +1,5 @@
-// Stand-in for the OK REST API (GET /fb.do): a small server that keeps apps and users in memory,
-// loaded from a JSON data file, and checks each call's signature the way ODApi makes it.
+// Stand-in for the OK REST API (GET /fb.do, and POST to an upload address): a small server that keeps
+// apps, users, their albums and photos in memory, loaded from a JSON data file, and checks each call's signature the way ODApi makes it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,6 +19,9 @@ namespace OkApi
     public class OkApiServer
     {
         private readonly JObject data;
+        private readonly Dictionary<string, string> uploadSlots = new Dictionary<string, string>();
+        private readonly Dictionary<string, (string owner, string token, byte[] bytes)> pendingPhotos = new Dictionary<string, (string, string, byte[])>();
+        private long lastPhotoId = 800000000;
 
         public OkApiServer(JObject data)
         {
@@ -47,6 +50,21 @@ namespace OkApi
             var app = builder.Build();
             app.Urls.Add(url);
             app.MapGet("/fb.do", (HttpRequest request) => Json(Call(request)));
+            app.MapPost("/upload/{slot}", async (string slot, HttpRequest request) =>
+            {
+                var form = await request.ReadFormAsync();
+                var file = form.Files["file"];
+                lock (data)
+                {
+                    if (!uploadSlots.Remove(slot, out var owner) || file == null)
+                        return Results.NotFound();
+                    var bytes = new MemoryStream();
+                    file.CopyTo(bytes);
+                    string id = (++lastPhotoId).ToString(), token = Guid.NewGuid().ToString("N");
+                    pendingPhotos[id] = (owner, token, bytes.ToArray());
+                    return Json(new JObject { ["photos"] = new JObject { [id] = new JObject { ["token"] = token } } });
+                }
+            });
             app.Start();
             return app;
         }
@@ -90,6 +108,30 @@ namespace OkApi
                         return user["friends"];
                     case "users.getGuests":
                         return new JObject { ["guests"] = new JArray(user["guests"].OrderByDescending(g => (string)g["date"]).Take(count)) };
+                    case "photos.getAlbums":
+                        return new JObject { ["albums"] = user["albums"] };
+                    case "photos.getUserPhotos":
+                        return new JObject { ["photos"] = new JArray(user["photos"].Take(count)) };
+                    case "photos.deletePhoto":
+                        var photo = user["photos"].FirstOrDefault(f => (string)f["fid"] == p.GetValueOrDefault("photo_id"));
+                        if (photo == null)
+                            return Error(300, "Unknown photo_id");
+                        photo.Remove();
+                        return false;
+                    case "photos.deleteAlbum":
+                        user["albums"].FirstOrDefault(a => (string)a["aid"] == p.GetValueOrDefault("aid"))?.Remove();
+                        return true;
+                    case "photosV2.getUploadUrl":
+                        string slot = Guid.NewGuid().ToString("N");
+                        uploadSlots[slot] = me;
+                        return new JObject { ["upload_url"] = $"{request.Scheme}://{request.Host}/upload/{slot}" };
+                    case "photosV2.commit":
+                        string id = p.GetValueOrDefault("photo_id", "");
+                        if (!pendingPhotos.TryGetValue(id, out var pending) || pending.owner != me || pending.token != p.GetValueOrDefault("token"))
+                            return Error(100, "Unknown photo_id or token");
+                        pendingPhotos.Remove(id);
+                        ((JArray)user["photos"]).Add(new JObject { ["fid"] = id });
+                        return new JObject { ["photo_id"] = id };
                 }
                 return Error(3, "Unknown method");
             }
