@@ -160,7 +160,6 @@ namespace OKShared
 
         public dynamic RawGetRequestOK(string method, Dictionary<string, string> extraParams = null){
               // Формируем базовый запрос
-			string apiUrl = ApiUrl;
 			var parameters = new Dictionary<string, string>
 				{
 					{ "application_key", AppPubKey },
@@ -184,7 +183,7 @@ namespace OKShared
 			parameters.Add("sig", sig);
 
 			// Формируем URL запроса
-			var url = CreateRequestUrl(apiUrl, parameters);
+			var url = CreateRequestUrl(ApiUrl, parameters);
 
             // Отправляем GET запрос и возвращаем результат
 			return GetRequest(url);
