@@ -70,9 +70,9 @@ namespace OKShared
             DateTime yesterday = today.AddDays(-1);
             DateTime month = today.AddDays(-30);
 
-            List <dynamic> todayAvatars = new List <dynamic> ();
-            List <dynamic> yesterdayAvatars = new List <dynamic> ();
-            List <dynamic> monthAvatars = new List <dynamic> ();
+            List <dynamic> todayGuests = new List <dynamic> ();
+            List <dynamic> yesterdayGuests = new List <dynamic> ();
+            List <dynamic> monthGuests = new List <dynamic> ();
             
             foreach (var guest in result.guests)
             {
@@ -81,20 +81,20 @@ namespace OKShared
                 // Boundaries are UTC midnights and the branches are exclusive, so the month list
                 // skips today and yesterday. A visit 31 days back lands in no list.
                 if (visitDate >= today) {
-				    todayAvatars.Add(guest);
+				    todayGuests.Add(guest);
 				} else if (visitDate >= yesterday) {
-                    yesterdayAvatars.Add(guest);
+                    yesterdayGuests.Add(guest);
                 } else if (visitDate >= month) {
-                    monthAvatars.Add(guest);
+                    monthGuests.Add(guest);
                 }
             }
             switch (visitVariant) {
                 case Enums.GuestVisitDate.Today:
-                    return todayAvatars;
+                    return todayGuests;
                 case Enums.GuestVisitDate.Yesterday:
-                    return yesterdayAvatars;
+                    return yesterdayGuests;
                 case Enums.GuestVisitDate.Month:
-                    return monthAvatars;
+                    return monthGuests;
             }
             // Reached only for an enum value not listed in the switch.
             throw new Exception();
@@ -112,8 +112,8 @@ namespace OKShared
         public List <string> GetSelfPhotos() {
 			List <string> ids = new List <string> ();
 			dynamic result = RawGetRequestOK ("photos.getUserPhotos", new Dictionary<string, string> {{ "count", "100" }}).photos;
-			foreach (var album in result) {
-				ids.Add(album.fid.ToString());
+			foreach (var photo in result) {
+				ids.Add(photo.fid.ToString());
 			}
 			return ids;
         }
